@@ -1,0 +1,9 @@
+namespace CajaPuntoV.Account
+{
+    public partial class Login
+    {
+        protected global::System.Web.UI.WebControls.HyperLink RegisterHyperLink;
+
+        protected global::CajaPuntoV.Account.OpenAuthProviders OpenAuthLogin;
+    }
+}

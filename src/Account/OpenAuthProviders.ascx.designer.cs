@@ -1,0 +1,7 @@
+namespace CajaPuntoV.Account
+{
+    public partial class OpenAuthProviders
+    {
+        protected global::System.Web.UI.WebControls.ListView providersList;
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Web.UI;
+
+namespace CajaPuntoV
+{
+    public partial class MesaPrin : Page
+    {
+        /// <summary>
+        /// Empty handler; the page has no code-behind logic.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}
