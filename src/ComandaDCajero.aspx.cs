@@ -49,7 +49,10 @@ namespace CajaPuntoV {
             cmCuotas = new SqlCommand();
             dt = new DataTable();
             sTabla = "Select idProducto,Descripcion,Precio,Imagen From ProductosNuevo order by idProducto";
-            Session["Filtro"] = sTabla;
+            // Only the first request starts on all products; a postback keeps the search for paging.
+            if (!IsPostBack) {
+                Session["Filtro"] = sTabla;
+            }
         }
 
         /// <summary>
