@@ -66,7 +66,8 @@ static class SqlServer
                             LoginAck(reply);
                             break;
                         case PacketBatch:
-                            Execute(reply, Encoding.Unicode.GetString(message, HeadersLength(message), message.Length - HeadersLength(message)), null);
+                            int headers = HeadersLength(message);
+                            Execute(reply, Encoding.Unicode.GetString(message, headers, message.Length - headers), null);
                             Done(reply, 0xFD, 0, 0, 0);
                             break;
                         case PacketRpc:
@@ -101,7 +102,8 @@ static class SqlServer
             }
             type = header[0];
             status = header[1];
-            message.Write(ReadExactly(stream, ((header[2] << 8) | header[3]) - 8), 0, ((header[2] << 8) | header[3]) - 8);
+            int length = ((header[2] << 8) | header[3]) - 8;
+            message.Write(ReadExactly(stream, length), 0, length);
         } while ((status & 1) == 0);
         return message.ToArray();
     }
