@@ -67,76 +67,82 @@ namespace CajaPuntoV {
             // Convert.ToDecimal parses with the current culture and throws on empty or non-numeric
             // text.
             canti = Convert.ToDecimal(tipo);
-            cnnLogin.Open();
-            ConColegio2.Open();
-            sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
-            cmComando.Parameters.Clear();
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.AddWithValue("@idProducto", strValue);
-            dr = cmComando.ExecuteReader();
-            // An unknown product gets price 0, so its line total is 0 as well.
-            if (dr.HasRows) { // si esta retorna true
-                dr.Read();
-                PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
+            try
+            {
+                cnnLogin.Open();
+                ConColegio2.Open();
+                sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
+                cmComando.Parameters.Clear();
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.AddWithValue("@idProducto", strValue);
+                dr = cmComando.ExecuteReader();
+                // An unknown product gets price 0, so its line total is 0 as well.
+                if (dr.HasRows) { // si esta retorna true
+                    dr.Read();
+                    PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
+                }
+                else {
+                    PrecioP =0;
+                }
+                dr.Close();
+                // Rows come back highest Consec first, so the first row read holds the last line
+                // number used for this table and account.
+                sTabla = "select Consec from ordenproducto where mesa= @Mesa And cuenta= @Cuenta order by consec desc";
+                cmComando.Parameters.Clear();
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.AddWithValue("@Mesa", Session["Mesa"].ToString());
+                cmComando.Parameters.AddWithValue("@Cuenta", Session["Cuenta"].ToString());
+                dr = cmComando.ExecuteReader();
+                if (dr.HasRows) { // si esta retorna true
+                    dr.Read();
+                    ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
+                }
+                else {
+                    ConsecOrden =0;
+                }
+                dr.Close();
+                // With no earlier line this gives 1; with lines 1 to 3 present it gives 4.
+                ConsecOrden = ConsecOrden + 1;
+                // Values are positional, so the parameter order must match the OrdenProducto column
+                // order.
+                sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor,@Mesa,@Cuenta)";
+                cmCuotas.Parameters.Clear();
+                cmCuotas.Connection = ConColegio2;
+                cmCuotas.CommandText = sTabla;
+                cmCuotas.Parameters.Add("@NumOrden", SqlDbType.BigInt);
+                // Consec is sent as SmallInt, so it only fits up to 32767.
+                cmCuotas.Parameters.Add("@Consec", SqlDbType.SmallInt);
+                cmCuotas.Parameters.Add("@Comanda", SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Cantidad", SqlDbType.Float);
+                cmCuotas.Parameters.Add("@Producto", SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Precio", SqlDbType.Money);
+                cmCuotas.Parameters.Add("@Valor", SqlDbType.Money);
+                cmCuotas.Parameters.Add("@Mesa", SqlDbType.SmallInt);
+                cmCuotas.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
+                // NumOrden is always stored as 0 here; the Comanda number comes from TextBox1.
+                cmCuotas.Parameters["@NumOrden"].Value = 0;
+                cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
+                cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
+                cmCuotas.Parameters["@Cantidad"].Value = canti;
+                cmCuotas.Parameters["@Producto"].Value = strValue;
+                cmCuotas.Parameters["@Precio"].Value = PrecioP;
+                // Line total is price times quantity; for example, 12.50 × 3 = 37.50.
+                cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
+                // Session["Mesa"] and Session["Cuenta"] must hold short integers; they select the last
+                // line above and are also stored on the new one.
+                cmCuotas.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
+                cmCuotas.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
+                x = cmCuotas.ExecuteNonQuery();
+                // Rebinding after the insert makes the grid show the new line.
+                GridView1.DataBind();
             }
-            else {
-                PrecioP =0;
+            finally
+            {
+                cnnLogin.Close();
+                ConColegio2.Close();
             }
-            dr.Close();
-            // Rows come back highest Consec first, so the first row read holds the last line
-            // number used for this table and account.
-            sTabla = "select Consec from ordenproducto where mesa= @Mesa And cuenta= @Cuenta order by consec desc";
-            cmComando.Parameters.Clear();
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.AddWithValue("@Mesa", Session["Mesa"].ToString());
-            cmComando.Parameters.AddWithValue("@Cuenta", Session["Cuenta"].ToString());
-            dr = cmComando.ExecuteReader();
-            if (dr.HasRows) { // si esta retorna true
-                dr.Read();
-                ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
-            }
-            else {
-                ConsecOrden =0;
-            }
-            dr.Close();
-            // With no earlier line this gives 1; with lines 1 to 3 present it gives 4.
-            ConsecOrden = ConsecOrden + 1;
-            // Values are positional, so the parameter order must match the OrdenProducto column
-            // order.
-            sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor,@Mesa,@Cuenta)";
-            cmCuotas.Parameters.Clear();
-            cmCuotas.Connection = ConColegio2;
-            cmCuotas.CommandText = sTabla;
-            cmCuotas.Parameters.Add("@NumOrden", SqlDbType.BigInt);
-            // Consec is sent as SmallInt, so it only fits up to 32767.
-            cmCuotas.Parameters.Add("@Consec", SqlDbType.SmallInt);
-            cmCuotas.Parameters.Add("@Comanda", SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Cantidad", SqlDbType.Float);
-            cmCuotas.Parameters.Add("@Producto", SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Precio", SqlDbType.Money);
-            cmCuotas.Parameters.Add("@Valor", SqlDbType.Money);
-            cmCuotas.Parameters.Add("@Mesa", SqlDbType.SmallInt);
-            cmCuotas.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
-            // NumOrden is always stored as 0 here; the Comanda number comes from TextBox1.
-            cmCuotas.Parameters["@NumOrden"].Value = 0;
-            cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
-            cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
-            cmCuotas.Parameters["@Cantidad"].Value = canti;
-            cmCuotas.Parameters["@Producto"].Value = strValue;
-            cmCuotas.Parameters["@Precio"].Value = PrecioP;
-            // Line total is price times quantity; for example, 12.50 × 3 = 37.50.
-            cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
-            // Session["Mesa"] and Session["Cuenta"] must hold short integers; they select the last
-            // line above and are also stored on the new one.
-            cmCuotas.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
-            cmCuotas.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
-            x = cmCuotas.ExecuteNonQuery();
-            // Rebinding after the insert makes the grid show the new line.
-            GridView1.DataBind();
-            cnnLogin.Close();
-            ConColegio2.Close();
              // Clears the scroll position kept by the partial postback and jumps to the top of the
              // page after an item is added.
              string script = "Sys.WebForms.PageRequestManager.getInstance()._scrollPosition = null; window.scrollTo(0, 0);";

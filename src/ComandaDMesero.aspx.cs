@@ -66,74 +66,77 @@ namespace CajaPuntoV {
             // Convert.ToDecimal uses the current culture and throws when the row's TextCant box is
             // empty or not numeric.
             canti = Convert.ToDecimal(tipo);
-            cnnLogin.Open();
-            ConColegio2.Open();
-            sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
-            cmComando.Parameters.Clear();
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.AddWithValue("@idProducto", strValue);
-            dr = cmComando.ExecuteReader();
-            // A product that is not found is priced 0, giving a line total of 0.
-            if (dr.HasRows) { // si esta retorna true
-                dr.Read();
-                PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
-            } else {
-                PrecioP = 0;
+            try {
+                cnnLogin.Open();
+                ConColegio2.Open();
+                sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
+                cmComando.Parameters.Clear();
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.AddWithValue("@idProducto", strValue);
+                dr = cmComando.ExecuteReader();
+                // A product that is not found is priced 0, giving a line total of 0.
+                if (dr.HasRows) { // si esta retorna true
+                    dr.Read();
+                    PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
+                } else {
+                    PrecioP = 0;
+                }
+                dr.Close();
+                // Descending order puts the last line number used for this table and account in the
+                // first row.
+                sTabla = "select Consec from ordenproducto where mesa= @Mesa And cuenta= @Cuenta order by consec desc";
+                cmComando.Parameters.Clear();
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.AddWithValue("@Mesa", Session["Mesa"].ToString());
+                cmComando.Parameters.AddWithValue("@Cuenta", Session["Cuenta"].ToString());
+                dr = cmComando.ExecuteReader();
+                if (dr.HasRows) { // si esta retorna true
+                    dr.Read();
+                    ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
+                } else {
+                    ConsecOrden = 0;
+                }
+                dr.Close();
+                // No earlier line gives 1; if lines 1 to 5 exist, the new line is 6.
+                ConsecOrden = ConsecOrden + 1;
+                // The insert is positional, so parameters must follow the column order of
+                // OrdenProducto.
+                sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor,@Mesa,@Cuenta)";
+                cmCuotas.Parameters.Clear();
+                cmCuotas.Connection = ConColegio2;
+                cmCuotas.CommandText = sTabla;
+                cmCuotas.Parameters.Add("@NumOrden", SqlDbType.BigInt);
+                // As SmallInt, Consec cannot exceed 32767.
+                cmCuotas.Parameters.Add("@Consec", SqlDbType.SmallInt);
+                cmCuotas.Parameters.Add("@Comanda", SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Cantidad", SqlDbType.Float);
+                cmCuotas.Parameters.Add("@Producto", SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Precio", SqlDbType.Money);
+                cmCuotas.Parameters.Add("@Valor", SqlDbType.Money);
+                cmCuotas.Parameters.Add("@Mesa", SqlDbType.SmallInt);
+                cmCuotas.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
+                // NumOrden is always 0 here; Comanda is taken from TextBox1.
+                cmCuotas.Parameters["@NumOrden"].Value = 0;
+                cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
+                cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
+                cmCuotas.Parameters["@Cantidad"].Value = canti;
+                cmCuotas.Parameters["@Producto"].Value = strValue;
+                cmCuotas.Parameters["@Precio"].Value = PrecioP;
+                // For example, a price of 8.00 and a quantity of 2.5 give a total of 20.00.
+                cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
+                // Session["Mesa"] and Session["Cuenta"] must be short integers; they key the lookup
+                // above and are stored on the line.
+                cmCuotas.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
+                cmCuotas.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
+                x = cmCuotas.ExecuteNonQuery();
+                // The grid is rebound after the insert so it lists the new line.
+                GridView1.DataBind();
+            } finally {
+                cnnLogin.Close();
+                ConColegio2.Close();
             }
-            dr.Close();
-            // Descending order puts the last line number used for this table and account in the
-            // first row.
-            sTabla = "select Consec from ordenproducto where mesa= @Mesa And cuenta= @Cuenta order by consec desc";
-            cmComando.Parameters.Clear();
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.AddWithValue("@Mesa", Session["Mesa"].ToString());
-            cmComando.Parameters.AddWithValue("@Cuenta", Session["Cuenta"].ToString());
-            dr = cmComando.ExecuteReader();
-            if (dr.HasRows) { // si esta retorna true
-                dr.Read();
-                ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
-            } else {
-                ConsecOrden = 0;
-            }
-            dr.Close();
-            // No earlier line gives 1; if lines 1 to 5 exist, the new line is 6.
-            ConsecOrden = ConsecOrden + 1;
-            // The insert is positional, so parameters must follow the column order of
-            // OrdenProducto.
-            sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor,@Mesa,@Cuenta)";
-            cmCuotas.Parameters.Clear();
-            cmCuotas.Connection = ConColegio2;
-            cmCuotas.CommandText = sTabla;
-            cmCuotas.Parameters.Add("@NumOrden", SqlDbType.BigInt);
-            // As SmallInt, Consec cannot exceed 32767.
-            cmCuotas.Parameters.Add("@Consec", SqlDbType.SmallInt);
-            cmCuotas.Parameters.Add("@Comanda", SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Cantidad", SqlDbType.Float);
-            cmCuotas.Parameters.Add("@Producto", SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Precio", SqlDbType.Money);
-            cmCuotas.Parameters.Add("@Valor", SqlDbType.Money);
-            cmCuotas.Parameters.Add("@Mesa", SqlDbType.SmallInt);
-            cmCuotas.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
-            // NumOrden is always 0 here; Comanda is taken from TextBox1.
-            cmCuotas.Parameters["@NumOrden"].Value = 0;
-            cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
-            cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
-            cmCuotas.Parameters["@Cantidad"].Value = canti;
-            cmCuotas.Parameters["@Producto"].Value = strValue;
-            cmCuotas.Parameters["@Precio"].Value = PrecioP;
-            // For example, a price of 8.00 and a quantity of 2.5 give a total of 20.00.
-            cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
-            // Session["Mesa"] and Session["Cuenta"] must be short integers; they key the lookup
-            // above and are stored on the line.
-            cmCuotas.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
-            cmCuotas.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
-            x = cmCuotas.ExecuteNonQuery();
-            // The grid is rebound after the insert so it lists the new line.
-            GridView1.DataBind();
-            cnnLogin.Close();
-            ConColegio2.Close();
             // Drops the saved scroll position of the partial postback and scrolls to the top once
             // the line is added.
             string script = "Sys.WebForms.PageRequestManager.getInstance()._scrollPosition = null; window.scrollTo(0, 0);";

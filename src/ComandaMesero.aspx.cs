@@ -64,82 +64,86 @@ namespace CajaPuntoV
 
             // Two connections are open at once because the price reader and the insert use
             // separate commands.
-            cnnLogin.Open(); ConColegio2.Open();
+            try
+            {
+                cnnLogin.Open(); ConColegio2.Open();
     //Precio del producto seleccionado
-            sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
+                sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
 
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.Clear();
-            cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.Clear();
+                cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
 
-            dr = cmComando.ExecuteReader();
-            if (dr.HasRows)
-            {
-                dr.Read();
-                PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
-            }
-            else
-            {
-                // An unknown product is still inserted, with price and line total of zero.
-                PrecioP = 0;
-            }
-            dr.Close();
+                dr = cmComando.ExecuteReader();
+                if (dr.HasRows)
+                {
+                    dr.Read();
+                    PrecioP = Convert.ToDecimal(dr["Precio"].ToString());
+                }
+                else
+                {
+                    // An unknown product is still inserted, with price and line total of zero.
+                    PrecioP = 0;
+                }
+                dr.Close();
     // Consecutivo de la ordenproducto
-            sTabla = "select Consec from ordenproducto where numorden=1 order by consec desc";
+                sTabla = "select Consec from ordenproducto where numorden=1 order by consec desc";
 
-            cmComando.Connection = cnnLogin;
-            cmComando.CommandText = sTabla;
-            cmComando.Parameters.Clear();
+                cmComando.Connection = cnnLogin;
+                cmComando.CommandText = sTabla;
+                cmComando.Parameters.Clear();
 
-            dr = cmComando.ExecuteReader();
-            if (dr.HasRows)
-            {
-                dr.Read();
-                ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
-            }
-            else
-            {
-                ConsecOrden = 0;
-            }
-            dr.Close();
+                dr = cmComando.ExecuteReader();
+                if (dr.HasRows)
+                {
+                    dr.Read();
+                    ConsecOrden = Convert.ToInt64(dr["Consec"].ToString());
+                }
+                else
+                {
+                    ConsecOrden = 0;
+                }
+                dr.Close();
 
-            // The new line takes the next number, e.g. a highest Consec of 4 gives 5.
-            ConsecOrden++;
+                // The new line takes the next number, e.g. a highest Consec of 4 gives 5.
+                ConsecOrden++;
    //Graba orden     
-            sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor)";
+                sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor)";
 
-            cmCuotas.Parameters.Clear(); cmCuotas.Connection = ConColegio2;
-            cmCuotas.CommandText = sTabla;
+                cmCuotas.Parameters.Clear(); cmCuotas.Connection = ConColegio2;
+                cmCuotas.CommandText = sTabla;
 
-            cmCuotas.Parameters.Add("@NumOrden", System.Data.SqlDbType.BigInt);
-            // Consec is SmallInt, so numbers above 32767 cannot be stored.
-            cmCuotas.Parameters.Add("@Consec", System.Data.SqlDbType.SmallInt);
-            cmCuotas.Parameters.Add("@Comanda", System.Data.SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Cantidad", System.Data.SqlDbType.Float);
-            cmCuotas.Parameters.Add("@Producto", System.Data.SqlDbType.BigInt);
-            cmCuotas.Parameters.Add("@Precio", System.Data.SqlDbType.Money);
-            cmCuotas.Parameters.Add("@Valor", System.Data.SqlDbType.Money);
+                cmCuotas.Parameters.Add("@NumOrden", System.Data.SqlDbType.BigInt);
+                // Consec is SmallInt, so numbers above 32767 cannot be stored.
+                cmCuotas.Parameters.Add("@Consec", System.Data.SqlDbType.SmallInt);
+                cmCuotas.Parameters.Add("@Comanda", System.Data.SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Cantidad", System.Data.SqlDbType.Float);
+                cmCuotas.Parameters.Add("@Producto", System.Data.SqlDbType.BigInt);
+                cmCuotas.Parameters.Add("@Precio", System.Data.SqlDbType.Money);
+                cmCuotas.Parameters.Add("@Valor", System.Data.SqlDbType.Money);
 
-            cmCuotas.Parameters["@NumOrden"].Value = 1;
-            cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
-            // The comanda and quantity come straight from the text boxes; non-numeric text fails
-            // when the command runs.
-            cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
-            cmCuotas.Parameters["@Cantidad"].Value = TextBox2.Text;
-            cmCuotas.Parameters["@Producto"].Value = IDProducto;
-            cmCuotas.Parameters["@Precio"].Value = PrecioP;
-            // Line total is unit price times quantity, e.g. 12.50 × 3 = 37.50; a non-numeric
-            // quantity throws here before the insert.
-            cmCuotas.Parameters["@Valor"].Value = PrecioP*Convert.ToDecimal(TextBox2.Text);
+                cmCuotas.Parameters["@NumOrden"].Value = 1;
+                cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
+                // The comanda and quantity come straight from the text boxes; non-numeric text fails
+                // when the command runs.
+                cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
+                cmCuotas.Parameters["@Cantidad"].Value = TextBox2.Text;
+                cmCuotas.Parameters["@Producto"].Value = IDProducto;
+                cmCuotas.Parameters["@Precio"].Value = PrecioP;
+                // Line total is unit price times quantity, e.g. 12.50 × 3 = 37.50; a non-numeric
+                // quantity throws here before the insert.
+                cmCuotas.Parameters["@Valor"].Value = PrecioP*Convert.ToDecimal(TextBox2.Text);
 
-            x = cmCuotas.ExecuteNonQuery();
+                x = cmCuotas.ExecuteNonQuery();
 
-            // Rebinding after the insert makes the grid show the new line.
-            GridView1.DataBind();
-
-            // Connections close only on success; an exception above leaves them open.
-            cnnLogin.Close(); ConColegio2.Close();
+                // Rebinding after the insert makes the grid show the new line.
+                GridView1.DataBind();
+            }
+            finally
+            {
+                cnnLogin.Close(); ConColegio2.Close();
+            }
         }
 
 

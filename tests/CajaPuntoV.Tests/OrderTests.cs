@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Net;
 using Xunit;
 
@@ -34,11 +36,18 @@ namespace CajaPuntoV.Tests
             return browser.Open(browser.Post(page, (select, "Continuar")).Location);
         }
 
-        private static Response Add(Browser browser, Response order, string product, string quantity)
+        /// <summary>Connections open to the SQL Server stand-in, at port 14330 (37FA) of Web.config.</summary>
+        private static int OpenConnections()
+        {
+            return File.ReadLines("/proc/net/tcp").Skip(1).Select(line => line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                .Count(fields => fields[2].EndsWith(":37FA") && fields[3] == "01");
+        }
+
+        private static Response Add(Browser browser, Response order, string product, string quantity, string comanda = "77")
         {
             var row = product + " [\\d.]+\\s*<input type=\"text\" size=\"4\" name=\"([^\"]+)\"";
             var select = Browser.Find(order, product + " [\\d.]+\\s*<input[^>]*/>\\s*<input type=\"submit\" name=\"([^\"]+)\"");
-            return browser.Post(order, ("TextBox1", "77"), (Browser.Find(order, row), quantity), (select, "Agregar"));
+            return browser.Post(order, ("TextBox1", comanda), (Browser.Find(order, row), quantity), (select, "Agregar"));
         }
 
         [Fact]
@@ -71,11 +80,31 @@ namespace CajaPuntoV.Tests
             Assert.Contains("Sin productos.", browser.Get("/ComandaDMesero.aspx").Html);
         }
 
-        [Fact]
-        public void PrefixSearchListsOnlyMatchesAndPagingKeepsTheSearch()
+        [Theory]
+        [InlineData("/Mesas", "/ComandaDMesero.aspx")]
+        [InlineData("/MesasCajero", "/ComandaDCajero.aspx")]
+        public void AnAddThatFailsAfterOpeningClosesItsConnections(string tables, string orderPage)
         {
             var browser = new Browser();
-            var page = browser.Get("/ComandaDMesero.aspx");
+            var (order, _) = OpenFreeTable(browser, tables, orderPage, NewAccount());
+
+            // A blank comanda fails the insert, once both connections are open.
+            Assert.Equal(HttpStatusCode.InternalServerError, Add(browser, order, "Taco de pollo", "1", "").Status);
+            var open = OpenConnections();
+            for (var i = 0; i < 3; i++)
+            {
+                Add(browser, order, "Taco de pollo", "1", "");
+            }
+            Assert.True(OpenConnections() <= open, "Connections left open by a failed add");
+        }
+
+        [Theory]
+        [InlineData("/ComandaDMesero.aspx")]
+        [InlineData("/ComandaDCajero.aspx")]
+        public void PrefixSearchListsOnlyMatchesAndPagingKeepsTheSearch(string orderPage)
+        {
+            var browser = new Browser();
+            var page = browser.Get(orderPage);
 
             var found = browser.Post(page, ("__EVENTTARGET", "TodosP"), ("TextBox3", "Taco"));
             Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(found.Html, "Taco de \\w+ [\\d.]+").Count);
@@ -109,12 +138,24 @@ namespace CajaPuntoV.Tests
         }
 
         [Fact]
-        public void ComandaMeseroListsTheProducts()
+        public void ComandaMeseroListsTheProductsAndClosesItsConnections()
         {
-            var page = new Browser().Get("/ComandaMesero");
+            var browser = new Browser();
+            var page = browser.Get("/ComandaMesero");
 
             Assert.Contains("Taco de pastor 12.50", page.Html);
             Assert.Contains("Cafe de olla 15.00", page.Html);
+
+            // Its insert fails on OrdenProducto's nine columns, after both connections are open.
+            var select = Browser.Find(page, "Taco de pastor 12.50\\s*<input type=\"submit\" name=\"([^\"]+)\"");
+            var fields = new[] { ("ctl00$MainContent$TextBox1", "1"), ("ctl00$MainContent$TextBox2", "2"), (select, "Agregar") };
+            browser.Post(page, fields);
+            var open = OpenConnections();
+            for (var i = 0; i < 3; i++)
+            {
+                browser.Post(page, fields);
+            }
+            Assert.True(OpenConnections() <= open, "Connections left open by a failed selection");
         }
     }
 }
