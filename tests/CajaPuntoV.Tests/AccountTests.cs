@@ -11,12 +11,18 @@ namespace CajaPuntoV.Tests
             return "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
         }
 
+        /// <summary>The full name of the input whose own ID is <paramref name="name"/>.</summary>
+        private static string Field(Response page, string name)
+        {
+            return Browser.Find(page, "name=\"([^\"]*\\$" + name + ")\"");
+        }
+
         private static Response Register(Browser browser, string user, string password, string returnUrl)
         {
             var page = browser.Get("/Account/Register?ReturnUrl=" + Uri.EscapeDataString(returnUrl));
-            string Field(string name) => Browser.Find(page, "name=\"([^\"]*\\$" + name + ")\"");
-            return browser.Post(page, (Field("UserName"), user), (Field("Password"), password), (Field("ConfirmPassword"), password),
-                (Field("Email"), user + "@example.com"), (Field("StepNextButtonButton"), "Create User"));
+            return browser.Post(page, (Field(page, "UserName"), user), (Field(page, "Password"), password),
+                (Field(page, "ConfirmPassword"), password), (Field(page, "Email"), user + "@example.com"),
+                (Field(page, "StepNextButtonButton"), "Create User"));
         }
 
         private static Response LogIn(Browser browser, string user, string password)
@@ -61,7 +67,6 @@ namespace CajaPuntoV.Tests
             var user = NewUser();
             Register(browser, user, "secreto1", "/");
             var manage = browser.Get("/Account/Manage");
-            string Field(Response page, string name) => Browser.Find(page, "name=\"([^\"]*\\$" + name + ")\"");
 
             var changed = browser.Post(manage, (Field(manage, "CurrentPassword"), "secreto1"), (Field(manage, "NewPassword"), "nuevo22"),
                 (Field(manage, "ConfirmNewPassword"), "nuevo22"), (Field(manage, "ChangePasswordPushButton"), "Change Password"));

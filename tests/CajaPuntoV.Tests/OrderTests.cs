@@ -43,6 +43,17 @@ namespace CajaPuntoV.Tests
                 .Count(fields => fields[2].EndsWith(":37FA") && fields[3] == "01");
         }
 
+        /// <summary>Repeats a request that fails, once the first has filled the pool, and checks that no connection is left open.</summary>
+        private static void AssertFailedRequestClosesItsConnections(Func<Response> failedRequest)
+        {
+            var open = OpenConnections();
+            for (var i = 0; i < 3; i++)
+            {
+                failedRequest();
+            }
+            Assert.True(OpenConnections() <= open, "Connections left open by a failed request");
+        }
+
         private static Response Add(Browser browser, Response order, string product, string quantity, string comanda = "77")
         {
             var row = product + " [\\d.]+\\s*<input type=\"text\" size=\"4\" name=\"([^\"]+)\"";
@@ -90,12 +101,7 @@ namespace CajaPuntoV.Tests
 
             // A blank comanda fails the insert, once both connections are open.
             Assert.Equal(HttpStatusCode.InternalServerError, Add(browser, order, "Taco de pollo", "1", "").Status);
-            var open = OpenConnections();
-            for (var i = 0; i < 3; i++)
-            {
-                Add(browser, order, "Taco de pollo", "1", "");
-            }
-            Assert.True(OpenConnections() <= open, "Connections left open by a failed add");
+            AssertFailedRequestClosesItsConnections(() => Add(browser, order, "Taco de pollo", "1", ""));
         }
 
         [Theory]
@@ -150,12 +156,7 @@ namespace CajaPuntoV.Tests
             var select = Browser.Find(page, "Taco de pastor 12.50\\s*<input type=\"submit\" name=\"([^\"]+)\"");
             var fields = new[] { ("ctl00$MainContent$TextBox1", "1"), ("ctl00$MainContent$TextBox2", "2"), (select, "Agregar") };
             browser.Post(page, fields);
-            var open = OpenConnections();
-            for (var i = 0; i < 3; i++)
-            {
-                browser.Post(page, fields);
-            }
-            Assert.True(OpenConnections() <= open, "Connections left open by a failed selection");
+            AssertFailedRequestClosesItsConnections(() => browser.Post(page, fields));
         }
     }
 }
