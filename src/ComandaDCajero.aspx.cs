@@ -62,11 +62,10 @@ namespace CajaPuntoV {
         protected void ListView2_SelectedIndexChanging(object sender, ListViewSelectEventArgs e) {
             // capturar la linea seleccionada
             string strValue = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
-            TextBox _TextCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
-            string tipo = _TextCantidad.Text;
+            TextBox textCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
             // Convert.ToDecimal parses with the current culture and throws on empty or non-numeric
             // text.
-            canti = Convert.ToDecimal(tipo);
+            canti = Convert.ToDecimal(textCantidad.Text);
             try
             {
                 cnnLogin.Open();
@@ -146,7 +145,7 @@ namespace CajaPuntoV {
              // Clears the scroll position kept by the partial postback and jumps to the top of the
              // page after an item is added.
              string script = "Sys.WebForms.PageRequestManager.getInstance()._scrollPosition = null; window.scrollTo(0, 0);";
-             ScriptManager.RegisterStartupScript((Page)(this), this.GetType(), "key", script, true);
+             ScriptManager.RegisterStartupScript(this, this.GetType(), "key", script, true);
         }
         private void TodosP_ServerClick(Object sender, System.EventArgs e)
         {

@@ -61,11 +61,10 @@ namespace CajaPuntoV {
         protected void ListView2_SelectedIndexChanging(object sender, ListViewSelectEventArgs e) {
             // capturar la linea seleccionada
             string strValue = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
-            TextBox _TextCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
-            string tipo = _TextCantidad.Text;
+            TextBox textCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
             // Convert.ToDecimal uses the current culture and throws when the row's TextCant box is
             // empty or not numeric.
-            canti = Convert.ToDecimal(tipo);
+            canti = Convert.ToDecimal(textCantidad.Text);
             try {
                 cnnLogin.Open();
                 ConColegio2.Open();
@@ -140,7 +139,7 @@ namespace CajaPuntoV {
             // Drops the saved scroll position of the partial postback and scrolls to the top once
             // the line is added.
             string script = "Sys.WebForms.PageRequestManager.getInstance()._scrollPosition = null; window.scrollTo(0, 0);";
-            ScriptManager.RegisterStartupScript((Page)(this), this.GetType(), "key", script, true);
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "key", script, true);
         }
         private void TodosP_ServerClick(Object sender, System.EventArgs e) {
             // Matches descriptions that begin with TextBox3's text; the query is saved in session
