@@ -61,7 +61,7 @@ namespace CajaPuntoV {
         /// </summary>
         protected void ListView2_SelectedIndexChanging(object sender, ListViewSelectEventArgs e) {
             // capturar la linea seleccionada
-            string strValue = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
+            string IDProducto = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
             TextBox textCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
             // Convert.ToDecimal parses with the current culture and throws on empty or non-numeric
             // text.
@@ -74,7 +74,7 @@ namespace CajaPuntoV {
                 cmComando.Parameters.Clear();
                 cmComando.Connection = cnnLogin;
                 cmComando.CommandText = sTabla;
-                cmComando.Parameters.AddWithValue("@idProducto", strValue);
+                cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
                 dr = cmComando.ExecuteReader();
                 // An unknown product gets price 0, so its line total is 0 as well.
                 if (dr.HasRows) { // si esta retorna true
@@ -125,7 +125,7 @@ namespace CajaPuntoV {
                 cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
                 cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
                 cmCuotas.Parameters["@Cantidad"].Value = canti;
-                cmCuotas.Parameters["@Producto"].Value = strValue;
+                cmCuotas.Parameters["@Producto"].Value = IDProducto;
                 cmCuotas.Parameters["@Precio"].Value = PrecioP;
                 // Line total is price times quantity; for example, 12.50 × 3 = 37.50.
                 cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);

@@ -60,7 +60,7 @@ namespace CajaPuntoV {
         /// </summary>
         protected void ListView2_SelectedIndexChanging(object sender, ListViewSelectEventArgs e) {
             // capturar la linea seleccionada
-            string strValue = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
+            string IDProducto = ListView2.DataKeys[e.NewSelectedIndex].Value.ToString();
             TextBox textCantidad = (TextBox)ListView2.Items[e.NewSelectedIndex].FindControl("TextCant");
             // Convert.ToDecimal uses the current culture and throws when the row's TextCant box is
             // empty or not numeric.
@@ -72,7 +72,7 @@ namespace CajaPuntoV {
                 cmComando.Parameters.Clear();
                 cmComando.Connection = cnnLogin;
                 cmComando.CommandText = sTabla;
-                cmComando.Parameters.AddWithValue("@idProducto", strValue);
+                cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
                 dr = cmComando.ExecuteReader();
                 // A product that is not found is priced 0, giving a line total of 0.
                 if (dr.HasRows) { // si esta retorna true
@@ -121,7 +121,7 @@ namespace CajaPuntoV {
                 cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
                 cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
                 cmCuotas.Parameters["@Cantidad"].Value = canti;
-                cmCuotas.Parameters["@Producto"].Value = strValue;
+                cmCuotas.Parameters["@Producto"].Value = IDProducto;
                 cmCuotas.Parameters["@Precio"].Value = PrecioP;
                 // For example, a price of 8.00 and a quantity of 2.5 give a total of 20.00.
                 cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
