@@ -15,7 +15,7 @@ using AjaxControlToolkit;
 namespace CajaPuntoV {
     public partial class ComandaDMesero : System.Web.UI.Page {
         SqlDataReader dr;
-        SqlCommand cmComando, cmCuotas;
+        SqlCommand cmComando, cmGraba;
         DataTable dt;
         SqlDataAdapter da;
 
@@ -27,7 +27,7 @@ namespace CajaPuntoV {
 
         private string sTabla, RutaC, Alerta, StrRefe, StrFecha;
         private Boolean SwAlta;
-        SqlConnection cnnLogin, ConColegio2;
+        SqlConnection cnnConsulta, cnnGraba;
         private DropDownList ComboTipo = new DropDownList();
         private Image ImageX = new Image();
         /// <summary>
@@ -40,12 +40,12 @@ namespace CajaPuntoV {
             TodosP.ServerClick += new EventHandler(this.TodosP_ServerClick);
             NombreAlfa.ServerClick += new EventHandler(this.NombreAlfa_ServerClick);
 
-            // One connection string serves both connections: cnnLogin reads, ConColegio2 inserts.
+            // One connection string serves both connections: cnnConsulta reads, cnnGraba inserts.
             RutaC = ConfigurationManager.ConnectionStrings["PuntoVta"].ConnectionString;
-            cnnLogin = new SqlConnection(RutaC);
-            ConColegio2 = new SqlConnection(RutaC);
+            cnnConsulta = new SqlConnection(RutaC);
+            cnnGraba = new SqlConnection(RutaC);
             cmComando = new SqlCommand();
-            cmCuotas = new SqlCommand();
+            cmGraba = new SqlCommand();
             dt = new DataTable();
             sTabla = "Select idProducto,Descripcion,Precio,Imagen From ProductosNuevo order by idProducto";
             // Only the first request starts on all products; a postback keeps the search for paging.
@@ -66,11 +66,11 @@ namespace CajaPuntoV {
             // empty or not numeric.
             canti = Convert.ToDecimal(textCantidad.Text);
             try {
-                cnnLogin.Open();
-                ConColegio2.Open();
+                cnnConsulta.Open();
+                cnnGraba.Open();
                 sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
                 cmComando.Parameters.Clear();
-                cmComando.Connection = cnnLogin;
+                cmComando.Connection = cnnConsulta;
                 cmComando.CommandText = sTabla;
                 cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
                 dr = cmComando.ExecuteReader();
@@ -86,7 +86,7 @@ namespace CajaPuntoV {
                 // first row.
                 sTabla = "select Consec from ordenproducto where mesa= @Mesa And cuenta= @Cuenta order by consec desc";
                 cmComando.Parameters.Clear();
-                cmComando.Connection = cnnLogin;
+                cmComando.Connection = cnnConsulta;
                 cmComando.CommandText = sTabla;
                 cmComando.Parameters.AddWithValue("@Mesa", Session["Mesa"].ToString());
                 cmComando.Parameters.AddWithValue("@Cuenta", Session["Cuenta"].ToString());
@@ -103,38 +103,38 @@ namespace CajaPuntoV {
                 // The insert is positional, so parameters must follow the column order of
                 // OrdenProducto.
                 sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor,@Mesa,@Cuenta)";
-                cmCuotas.Parameters.Clear();
-                cmCuotas.Connection = ConColegio2;
-                cmCuotas.CommandText = sTabla;
-                cmCuotas.Parameters.Add("@NumOrden", SqlDbType.BigInt);
+                cmGraba.Parameters.Clear();
+                cmGraba.Connection = cnnGraba;
+                cmGraba.CommandText = sTabla;
+                cmGraba.Parameters.Add("@NumOrden", SqlDbType.BigInt);
                 // As SmallInt, Consec cannot exceed 32767.
-                cmCuotas.Parameters.Add("@Consec", SqlDbType.SmallInt);
-                cmCuotas.Parameters.Add("@Comanda", SqlDbType.BigInt);
-                cmCuotas.Parameters.Add("@Cantidad", SqlDbType.Float);
-                cmCuotas.Parameters.Add("@Producto", SqlDbType.BigInt);
-                cmCuotas.Parameters.Add("@Precio", SqlDbType.Money);
-                cmCuotas.Parameters.Add("@Valor", SqlDbType.Money);
-                cmCuotas.Parameters.Add("@Mesa", SqlDbType.SmallInt);
-                cmCuotas.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
+                cmGraba.Parameters.Add("@Consec", SqlDbType.SmallInt);
+                cmGraba.Parameters.Add("@Comanda", SqlDbType.BigInt);
+                cmGraba.Parameters.Add("@Cantidad", SqlDbType.Float);
+                cmGraba.Parameters.Add("@Producto", SqlDbType.BigInt);
+                cmGraba.Parameters.Add("@Precio", SqlDbType.Money);
+                cmGraba.Parameters.Add("@Valor", SqlDbType.Money);
+                cmGraba.Parameters.Add("@Mesa", SqlDbType.SmallInt);
+                cmGraba.Parameters.Add("@Cuenta", SqlDbType.SmallInt);
                 // NumOrden is always 0 here; Comanda is taken from TextBox1.
-                cmCuotas.Parameters["@NumOrden"].Value = 0;
-                cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
-                cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
-                cmCuotas.Parameters["@Cantidad"].Value = canti;
-                cmCuotas.Parameters["@Producto"].Value = IDProducto;
-                cmCuotas.Parameters["@Precio"].Value = PrecioP;
+                cmGraba.Parameters["@NumOrden"].Value = 0;
+                cmGraba.Parameters["@Consec"].Value = ConsecOrden;
+                cmGraba.Parameters["@Comanda"].Value = TextBox1.Text;
+                cmGraba.Parameters["@Cantidad"].Value = canti;
+                cmGraba.Parameters["@Producto"].Value = IDProducto;
+                cmGraba.Parameters["@Precio"].Value = PrecioP;
                 // For example, a price of 8.00 and a quantity of 2.5 give a total of 20.00.
-                cmCuotas.Parameters["@Valor"].Value = (PrecioP * canti);
+                cmGraba.Parameters["@Valor"].Value = (PrecioP * canti);
                 // Session["Mesa"] and Session["Cuenta"] must be short integers; they key the lookup
                 // above and are stored on the line.
-                cmCuotas.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
-                cmCuotas.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
-                x = cmCuotas.ExecuteNonQuery();
+                cmGraba.Parameters["@Mesa"].Value = Convert.ToInt16(Session["Mesa"].ToString());
+                cmGraba.Parameters["@Cuenta"].Value = Convert.ToInt16(Session["Cuenta"].ToString());
+                x = cmGraba.ExecuteNonQuery();
                 // The grid is rebound after the insert so it lists the new line.
                 GridView1.DataBind();
             } finally {
-                cnnLogin.Close();
-                ConColegio2.Close();
+                cnnConsulta.Close();
+                cnnGraba.Close();
             }
             // Drops the saved scroll position of the partial postback and scrolls to the top once
             // the line is added.

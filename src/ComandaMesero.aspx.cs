@@ -20,7 +20,7 @@ namespace CajaPuntoV
 
         System.Data.SqlClient.SqlDataReader dr;
         SqlCommand cmComando;
-        private SqlCommand cmCuotas;
+        private SqlCommand cmGraba;
         String URL;
         public string MesCuota, YearCuota;
         int x; Decimal canti;
@@ -31,7 +31,7 @@ namespace CajaPuntoV
         Int64 ConsecOrden;
 
         String sTabla, RutaC, Alerta, StrRefe, StrFecha; Boolean SwAlta;
-        private SqlConnection cnnLogin, ConColegio2;
+        private SqlConnection cnnConsulta, cnnGraba;
 
     
         /// <summary>
@@ -41,10 +41,10 @@ namespace CajaPuntoV
         protected void Page_Load(object sender, EventArgs e)
         {            
             RutaC = ConfigurationManager.ConnectionStrings["PuntoVta"].ConnectionString;
-            cnnLogin = new SqlConnection(RutaC);
-            ConColegio2 = new SqlConnection(RutaC);
+            cnnConsulta = new SqlConnection(RutaC);
+            cnnGraba = new SqlConnection(RutaC);
             cmComando = new SqlCommand();
-            cmCuotas = new SqlCommand();
+            cmGraba = new SqlCommand();
             
         }
         protected void ListView1_SelectedIndexChanged(object sender, EventArgs e)
@@ -66,11 +66,11 @@ namespace CajaPuntoV
             // separate commands.
             try
             {
-                cnnLogin.Open(); ConColegio2.Open();
+                cnnConsulta.Open(); cnnGraba.Open();
     //Precio del producto seleccionado
                 sTabla = "select Precio From ProductosNuevo where idProducto= @idProducto";
 
-                cmComando.Connection = cnnLogin;
+                cmComando.Connection = cnnConsulta;
                 cmComando.CommandText = sTabla;
                 cmComando.Parameters.Clear();
                 cmComando.Parameters.AddWithValue("@idProducto", IDProducto);
@@ -90,7 +90,7 @@ namespace CajaPuntoV
     // Consecutivo de la ordenproducto
                 sTabla = "select Consec from ordenproducto where numorden=1 order by consec desc";
 
-                cmComando.Connection = cnnLogin;
+                cmComando.Connection = cnnConsulta;
                 cmComando.CommandText = sTabla;
                 cmComando.Parameters.Clear();
 
@@ -111,38 +111,38 @@ namespace CajaPuntoV
    //Graba orden     
                 sTabla = "Insert into OrdenProducto Values(@NumOrden,@Consec,@Comanda,@Cantidad,@Producto,@Precio,@Valor)";
 
-                cmCuotas.Parameters.Clear(); cmCuotas.Connection = ConColegio2;
-                cmCuotas.CommandText = sTabla;
+                cmGraba.Parameters.Clear(); cmGraba.Connection = cnnGraba;
+                cmGraba.CommandText = sTabla;
 
-                cmCuotas.Parameters.Add("@NumOrden", System.Data.SqlDbType.BigInt);
+                cmGraba.Parameters.Add("@NumOrden", System.Data.SqlDbType.BigInt);
                 // Consec is SmallInt, so numbers above 32767 cannot be stored.
-                cmCuotas.Parameters.Add("@Consec", System.Data.SqlDbType.SmallInt);
-                cmCuotas.Parameters.Add("@Comanda", System.Data.SqlDbType.BigInt);
-                cmCuotas.Parameters.Add("@Cantidad", System.Data.SqlDbType.Float);
-                cmCuotas.Parameters.Add("@Producto", System.Data.SqlDbType.BigInt);
-                cmCuotas.Parameters.Add("@Precio", System.Data.SqlDbType.Money);
-                cmCuotas.Parameters.Add("@Valor", System.Data.SqlDbType.Money);
+                cmGraba.Parameters.Add("@Consec", System.Data.SqlDbType.SmallInt);
+                cmGraba.Parameters.Add("@Comanda", System.Data.SqlDbType.BigInt);
+                cmGraba.Parameters.Add("@Cantidad", System.Data.SqlDbType.Float);
+                cmGraba.Parameters.Add("@Producto", System.Data.SqlDbType.BigInt);
+                cmGraba.Parameters.Add("@Precio", System.Data.SqlDbType.Money);
+                cmGraba.Parameters.Add("@Valor", System.Data.SqlDbType.Money);
 
-                cmCuotas.Parameters["@NumOrden"].Value = 1;
-                cmCuotas.Parameters["@Consec"].Value = ConsecOrden;
+                cmGraba.Parameters["@NumOrden"].Value = 1;
+                cmGraba.Parameters["@Consec"].Value = ConsecOrden;
                 // The comanda and quantity come straight from the text boxes; non-numeric text fails
                 // when the command runs.
-                cmCuotas.Parameters["@Comanda"].Value = TextBox1.Text;
-                cmCuotas.Parameters["@Cantidad"].Value = TextBox2.Text;
-                cmCuotas.Parameters["@Producto"].Value = IDProducto;
-                cmCuotas.Parameters["@Precio"].Value = PrecioP;
+                cmGraba.Parameters["@Comanda"].Value = TextBox1.Text;
+                cmGraba.Parameters["@Cantidad"].Value = TextBox2.Text;
+                cmGraba.Parameters["@Producto"].Value = IDProducto;
+                cmGraba.Parameters["@Precio"].Value = PrecioP;
                 // Line total is unit price times quantity, e.g. 12.50 × 3 = 37.50; a non-numeric
                 // quantity throws here before the insert.
-                cmCuotas.Parameters["@Valor"].Value = PrecioP*Convert.ToDecimal(TextBox2.Text);
+                cmGraba.Parameters["@Valor"].Value = PrecioP*Convert.ToDecimal(TextBox2.Text);
 
-                x = cmCuotas.ExecuteNonQuery();
+                x = cmGraba.ExecuteNonQuery();
 
                 // Rebinding after the insert makes the grid show the new line.
                 GridView1.DataBind();
             }
             finally
             {
-                cnnLogin.Close(); ConColegio2.Close();
+                cnnConsulta.Close(); cnnGraba.Close();
             }
         }
 

@@ -15,7 +15,7 @@ namespace CajaPuntoV
     {
         System.Data.SqlClient.SqlDataReader dr;
         SqlCommand cmComando;
-        private SqlCommand cmCuotas;
+        private SqlCommand cmGraba;
         DataTable dt;
         private SqlDataAdapter da;
         String URL;
@@ -29,7 +29,7 @@ namespace CajaPuntoV
         long ConsecOrden;
 
         String sTabla, RutaC, Alerta, StrRefe, StrFecha; Boolean SwAlta;
-        private SqlConnection cnnLogin, ConColegio2;
+        private SqlConnection cnnConsulta, cnnGraba;
 
         protected void Page_Load(object sender, EventArgs e)
         {
